@@ -9,6 +9,8 @@ namespace AppServerProxy.Tests
         private const string Inactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         private readonly ServidorPrueba servidor = new ServidorPrueba();
         private readonly AppServerClient cliente = new AppServerClient();
+        private object datos;
+        private string error;
 
         public void Dispose()
         {
@@ -17,8 +19,6 @@ namespace AppServerProxy.Tests
 
         private int Ingresar(string usuario)
         {
-            object datos;
-            string error;
             cliente.Set_Appserver(servidor.Direccion, "KNmNomdcWCF");
             return cliente.ProgramLogin(new object[] { usuario }, out datos, out error);
         }
@@ -26,10 +26,7 @@ namespace AppServerProxy.Tests
         [Fact]
         public void ProgramLogin_IngresaAlServidor()
         {
-            object datos;
-            string error;
-            cliente.Set_Appserver(servidor.Direccion, "KNmNomdcWCF");
-            Assert.Equal(0, cliente.ProgramLogin(new object[] { "ADMIN" }, out datos, out error));
+            Assert.Equal(0, Ingresar("ADMIN"));
             Assert.Equal("ADMIN", ((object[])datos)[0]);
             Assert.IsType<DateTime>(((object[])datos)[1]);
         }
@@ -37,10 +34,7 @@ namespace AppServerProxy.Tests
         [Fact]
         public void ProgramLogin_SinUsuario_DevuelveUnoConElErrorDelServidor()
         {
-            object datos;
-            string error;
-            cliente.Set_Appserver(servidor.Direccion, "KNmNomdcWCF");
-            Assert.Equal(1, cliente.ProgramLogin(new object[] { "" }, out datos, out error));
+            Assert.Equal(1, Ingresar(""));
             Assert.Equal("Falta el usuario", error);
         }
 
