@@ -138,7 +138,7 @@ namespace AppServer
         public static void Main(string[] args)
         {
             var host = new ServiceHost(typeof(AppServerService));
-            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + args[0] + "/KNmNomdcWCF");
+            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://127.0.0.1:" + args[0] + "/KNmNomdcWCF");
             host.Open();
             Console.WriteLine("Servidor escuchando en el puerto " + args[0]);
             System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
