@@ -24,9 +24,7 @@ namespace AppServerProxy
         {
             try
             {
-                object tmpObject;
-                tmpObject = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return tmpObject ?? (object)(DBNull.Value);
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (FaultException ex)
             {
@@ -35,16 +33,12 @@ namespace AppServerProxy
             catch (CommunicationException)
             {
                 InicializaServer();
-                object tmpObject;
-                tmpObject = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return tmpObject ?? (object)(DBNull.Value);
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object tmpObject;
-                tmpObject = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return tmpObject ?? (object)(DBNull.Value);
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
             }
             catch (Exception ex)
             {
@@ -65,14 +59,13 @@ namespace AppServerProxy
 
             var tmpObject = new object[] { Params };
 
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 tmpObject = (object[])Params;
             }
             try
             {
-                object _ReturnValue;
-                _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
+                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
                 Params = "";
                 return _ReturnValue;
             }
@@ -83,16 +76,14 @@ namespace AppServerProxy
             catch (CommunicationException)
             {
                 InicializaServer();
-                object _ReturnValue;
-                _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
+                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
                 Params = "";
                 return _ReturnValue;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object _ReturnValue;
-                _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
+                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
                 Params = "";
                 return _ReturnValue;
             }
@@ -233,10 +224,9 @@ namespace AppServerProxy
             {
                 object[] Dataout;
                 g_data_in = p_data_in;
-                var dataObject = (Object[])p_data_in;
-                var _Return = com.ProgramLogin(dataObject, out Dataout, out p_txtError);
+                var _Return = com.ProgramLogin((object[])p_data_in, out Dataout, out p_txtError);
                 p_data_out = Dataout;
-                return (_Return);
+                return _Return;
             }
             catch (FaultException ex)
             {
@@ -268,7 +258,7 @@ namespace AppServerProxy
                 object[] DataOUT;
                 int _Return = com.Generic(_obj, out DataOUT);
                 pDataOUT = DataOUT;
-                return (_Return);
+                return _Return;
             }
             catch (FaultException ex)
             {
@@ -292,7 +282,7 @@ namespace AppServerProxy
         {
             try
             {
-                return (com.BuscarFechaServidor());
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -341,8 +331,7 @@ namespace AppServerProxy
             try
             {
                 object[] DataOUT;
-                var dataObject = (Object[])pArrPrograma;
-                com.BuscarPathProgramaArreglo(dataObject, pStParams, pStTipUsua, pStCodUsua, out DataOUT);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out DataOUT);
                 pDataOUT = DataOUT;
             }
             catch (FaultException ex)
@@ -367,10 +356,7 @@ namespace AppServerProxy
         {
             try
             {
-
-                var pData = (object[])pDataIN;
-                int _Return = com.GenerarRMT(pData);
-                return (_Return);
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -394,8 +380,7 @@ namespace AppServerProxy
         {
             try
             {
-                var pData = (object[])pDataIN;
-                com.AsignaEmpresa(pData);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -420,10 +405,9 @@ namespace AppServerProxy
             try
             {
                 object[] DataOUT;
-                var pData = (object[])pDataIN;
-                int _Return = com.EjecutarSQL(pData, out DataOUT, out pStError);
+                int _Return = com.EjecutarSQL((object[])pDataIN, out DataOUT, out pStError);
                 pDataOUT = DataOUT;
-                return (_Return);
+                return _Return;
             }
             catch (FaultException ex)
             {
@@ -433,19 +417,17 @@ namespace AppServerProxy
             {
                 InicializaServer();
                 object[] DataOUT;
-                var pData = (object[])pDataIN;
-                int _Return = com.EjecutarSQL(pData, out DataOUT, out pStError);
+                int _Return = com.EjecutarSQL((object[])pDataIN, out DataOUT, out pStError);
                 pDataOUT = DataOUT;
-                return (_Return);
+                return _Return;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
                 object[] DataOUT;
-                var pData = (object[])pDataIN;
-                int _Return = com.EjecutarSQL(pData, out DataOUT, out pStError);
+                int _Return = com.EjecutarSQL((object[])pDataIN, out DataOUT, out pStError);
                 pDataOUT = DataOUT;
-                return (_Return);
+                return _Return;
             }
             catch (Exception ex)
             {
