@@ -57,15 +57,15 @@ namespace AppServerProxy
                 Params = "";
             }
 
-            var tmpObject = new object[] { Params };
+            var arregloParams = new object[] { Params };
 
             if (Params is object[])
             {
-                tmpObject = (object[])Params;
+                arregloParams = (object[])Params;
             }
             try
             {
-                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
+                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arregloParams, ref OwnerData);
                 Params = "";
                 return _ReturnValue;
             }
@@ -76,14 +76,14 @@ namespace AppServerProxy
             catch (CommunicationException)
             {
                 InicializaServer();
-                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
+                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arregloParams, ref OwnerData);
                 Params = "";
                 return _ReturnValue;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tmpObject, ref OwnerData);
+                object _ReturnValue = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arregloParams, ref OwnerData);
                 Params = "";
                 return _ReturnValue;
             }
@@ -252,11 +252,11 @@ namespace AppServerProxy
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            var _obj = pDataIN is DBNull ? new object[] { "" } : (object[])pDataIN;
+            var DataIN = pDataIN is DBNull ? new object[] { "" } : (object[])pDataIN;
             try
             {
                 object[] DataOUT;
-                int _Return = com.Generic(_obj, out DataOUT);
+                int _Return = com.Generic(DataIN, out DataOUT);
                 pDataOUT = DataOUT;
                 return _Return;
             }
